@@ -41,11 +41,11 @@ public class BROGame : MonoBehaviour
 
     public void VideoReward()
     {
-        ShopController.Instance.AddCurrency(videoReward);
+        RewardedVideoController.Instance.AddCurrency(videoReward);
     }
     public void FreeReward()
     {
-        ShopController.Instance.AddCurrency(freeReward);
+        RewardedVideoController.Instance.AddCurrency(freeReward);
     }
 
     public ItemIndexHelper[] indexHelpers;
