@@ -145,8 +145,8 @@ public class CaseItems : MonoBehaviour
 			}
 
 			newItem.price = newPriceItem;
-			// newPrice is filled only here, so GetNewPriceItems answers only for items made by
-			// AddItemByType. Add throws on a repeated itemID, so AwakeInit must run once.
+			// GetNewPriceItems reads newPrice. Add throws on a repeated itemID, so AwakeInit must
+			// run once.
 			newPrice.Add(itemID, newPriceItem);
 
 			tmpList.Add(newItem);
@@ -195,6 +195,7 @@ public class CaseItems : MonoBehaviour
 			}
 
 			newItem.price = newPriceItem;
+			newPrice.Add(itemID, newPriceItem);
 
 			tmpList.Add(newItem);
 			index.Remove(randomIndex);

@@ -76,7 +76,7 @@ namespace UnityEngine
 		/// <summary>A folder in the user's local application data, unless the host or a test sets another.</summary>
 		public static string persistentDataPath
 		{
-			get => Directory.CreateDirectory(path ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BROGame")).FullName;
+			get => Directory.CreateDirectory(path ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "BROGame")).FullName;
 			set => path = value;
 		}
 
