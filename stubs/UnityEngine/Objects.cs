@@ -33,7 +33,7 @@ namespace UnityEngine
 					if (from is Behaviour b) ((Behaviour)pair.Value).enabledSelf = b.enabledSelf;
 				}
 			copy.name = original.name + "(Clone)";
-			Engine.Wake(copy);
+			if (copy.activeSelf) Engine.Wake(copy);
 			return copy;
 		}
 
