@@ -66,9 +66,8 @@ namespace UnityEngine
 			if (!obj) return;
 			var go = (GameObject)obj;
 			if (go.activeInHierarchy) Engine.SendTree(go, "OnDisable");
-			go.transform.parent = null;
-			Engine.roots.Remove(go);
 			Engine.Forget(go);
+			go.transform.parent = null;
 		}
 	}
 
