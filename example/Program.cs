@@ -61,7 +61,7 @@ public static class Program
 			clicked = true;
 			var args = method.GetParameters().Select(p => Argument(p.ParameterType, words[2])).ToArray();
 			try { method.Invoke(script, args); }
-			catch (TargetInvocationException e) { Console.WriteLine("Error: " + e.InnerException); }
+			catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
 		}
 		return clicked;
 	}
