@@ -29,6 +29,7 @@ public class BROGame : MonoBehaviour
     private float startTime;
     private float timer = 120f;
     private float end;
+    private int numberCase;
     public GameObject containerDropItems;
 
     public int countItemsInRoulette;
@@ -108,9 +109,10 @@ public class BROGame : MonoBehaviour
     #region Roulette
 	public void FillRoulette(int numberCase)
     {
+        this.numberCase = numberCase;
         for (int i = 0; i < countItemsInRoulette; i++)
         {
-			CaseItems.Instance.SpawnRandomItem(0, containerDropItems, rouletteItems);
+			CaseItems.Instance.SpawnRandomItem(numberCase, containerDropItems, rouletteItems);
 		}
         listDrops.SetActive(true);
         scrollBar.value = 0;
@@ -133,7 +135,7 @@ public class BROGame : MonoBehaviour
         }
         else
         {
-            CaseItems.Instance.SpawnRandomItem(0, containerDropItems, rouletteItems);
+            CaseItems.Instance.SpawnRandomItem(numberCase, containerDropItems, rouletteItems);
         }
 		
         // The dropped item is read as the last entry of rouletteItems, so the spawn call above

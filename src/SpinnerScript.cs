@@ -119,7 +119,7 @@ public class SpinnerScript : MonoBehaviour
 		currentRotator = this.spinnerSprite.GetComponentInChildren<RotateAround>();
 		currentRotator.SetMaxSpeed(maxSpeeds[levelIndex]);
 
-		levels[0].SetActive(true);
+		levels[levelIndex].SetActive(true);
 		isStart = true;
 	}
 
@@ -129,7 +129,7 @@ public class SpinnerScript : MonoBehaviour
 		SaveRecords();
 
 		isStart = false;
-		levels[0].SetActive(false);
+		levels[levelIndex].SetActive(false);
 		rewardTimer = 0;
 		currentScore = 0;
 		currentScoreLabel.text = currentScore.ToString();

@@ -113,6 +113,7 @@ public class GameTests
 		Play("wait 2.04");
 		Assert.False(BROGame.Instance.isRoulette);
 		Assert.Equal(9, BROGame.Instance.rouletteItems.Count);
+		Assert.All(BROGame.Instance.rouletteItems, t => Assert.Contains(t.GetComponent<RouletteItem>().item, CaseItems.Instance.setsItems[1].items[QualityType.Normal]));
 		Assert.Equal(BROGame.Instance.rouletteItems.Last().GetComponent<RouletteItem>().item, Tiles.Single().item);
 		Play("Game ShowInventoryContainer");
 		Assert.Empty(BROGame.Instance.rouletteItems);
@@ -182,9 +183,16 @@ public class GameTests
 	[Fact]
 	public void SpinnerSpeedsUpToTheLevelMaxEarnsWhileTurningSlowsDownAndCreditsOnClose()
 	{
+		var spinner = SpinnerScript.Instance;
+		var level0 = new GameObject("Level_0");
+		level0.SetActive(false);
+		spinner.levels = new[] { level0, spinner.levels[0] };
+		spinner.maxSpeeds = new[] { 1000, 1000 };
+		spinner.levelIndex = 1;
 		Play("Game OpenCase01", "wait 4.1", "Game ShowInventoryContainer");
 		Play(Inventory.Instance.inventoryItemsList[0].name + " PlaySpinner");
 		Assert.NotNull(Find("SpinnerGame"));
+		Assert.False(level0.activeSelf);
 		Play(Enumerable.Repeat("Game UpdateSpinner", 12).ToArray());
 		Assert.Equal("998 RPM", Text("RPM"));
 		Assert.Equal("spin", BROAudioPlayer.Instance.loopSource.clip.name);
