@@ -54,7 +54,7 @@ public class BROGame : MonoBehaviour
     private void Awake()
 	{
         Instance = this;
-        Screen.sleepTimeout = (-1);
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         
         foreach (ItemIndexHelper ih in indexHelpers)
         {
