@@ -82,7 +82,7 @@ public class CaseItems : MonoBehaviour
 		// The integer division runs before FloorToInt. For example, 10 normal sprites over 3 cases
 		// gives 3 per case and leaves one sprite unused. An empty setsItems throws, because
 		// integer division by zero throws.
-		normalSize = (Mathf.FloorToInt(normalItems.Count / setsItems.Length));
+		normalSize = Mathf.FloorToInt(normalItems.Count / setsItems.Length);
 		uniqueSize = Mathf.FloorToInt(uniqueItems.Count / setsItems.Length);
 		rareSize = Mathf.FloorToInt(rareItems.Count / setsItems.Length);
 		epicSize = Mathf.FloorToInt(epicItems.Count / setsItems.Length);
@@ -227,14 +227,12 @@ public class CaseItems : MonoBehaviour
 	/// </summary>
 	public Item GetRandomItem()
 	{
-		Item item = setsItems[0].items[QualityType.Normal][UnityEngine.Random.Range(0, setsItems[0].items[QualityType.Normal].Count)];
-		return item;
+		return setsItems[0].items[QualityType.Normal][UnityEngine.Random.Range(0, setsItems[0].items[QualityType.Normal].Count)];
 	}
 
 	public Item GetRandomItem(int caseIndex, QualityType quality)
 	{
-		Item item = setsItems[caseIndex].items[quality][UnityEngine.Random.Range(0, setsItems[caseIndex].items[quality].Count)];
-		return item;
+		return setsItems[caseIndex].items[quality][UnityEngine.Random.Range(0, setsItems[caseIndex].items[quality].Count)];
 	}
 
 	public void SpawnItemByIndex(int caseIndex, GameObject containerForItem, List<GameObject> rouletteItems, int itemIndex)
