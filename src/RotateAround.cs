@@ -41,13 +41,12 @@ public class RotateAround : MonoBehaviour
 		// Auto mode turns even when play is false.
 		if (cType == ControlsType.Auto || play)
 		{
-			transform.RotateAround(target.position, rotateVector, (speed * Time.deltaTime));
+			transform.RotateAround(target.position, rotateVector, speed * Time.deltaTime);
 		}
 		
 		// With speed 200 and slowDownSpeed 100, the object stops after 2 s. Speed is clamped at
 		// zero and then Stop runs.
 		if (slowDown && speed > 0)
-
 		{
 			speed -= slowDownSpeed * Time.deltaTime;
 			if (speed <= 0)
